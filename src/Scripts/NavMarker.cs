@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NavMarker : MonoBehaviour
+{
+    private void DestroySelf()
+    {
+        Destroy(this.gameObject);
+    }
+}
