@@ -106,7 +106,7 @@ public class GUIController : MonoBehaviour
 
     public void removeShipDisplayIfIsShipController(ShipController sc)
     {
-        if (display.Equals(sc))
+        if (display == sc)
         {
             removeShipDisplay();
         }
