@@ -91,16 +91,21 @@ public static class Program
     }
 
     // the command ship shows its name
-    public static string Describe(ShipController ship)
+    static string Name(ShipController ship)
     {
         TextMesh[] label = ship.GetComponentsInChildren<TextMesh>();
-        return $"{(label.Length > 0 ? label[0].text : ship.gameObject.name)} {ship.ship_type} {ship.team_membership} at {At(ship.transform)} health {ship.health} shield {ship.shield} energy {ship.energy} sounds {ship.audioSource.playCount}{(ship.isSelected ? " selected" : "")}";
+        return label.Length > 0 ? label[0].text : ship.gameObject.name;
+    }
+
+    public static string Describe(ShipController ship)
+    {
+        return $"{Name(ship)} {ship.ship_type} {ship.team_membership} at {At(ship.transform)} health {ship.health} shield {ship.shield} energy {ship.energy} sounds {ship.audioSource.playCount}{(ship.isSelected ? " selected" : "")}";
     }
 
     public static string Describe(HealthBar bar)
     {
         Vector2 size = ((RectTransform)bar.transform).sizeDelta;
-        return $"{bar.shipController.gameObject.name}: health {bar.healthBar.fillAmount:0.##} shield {bar.shieldBar.fillAmount:0.##} energy {bar.energyBar.fillAmount:0.##} "
+        return $"{Name(bar.shipController)}: health {bar.healthBar.fillAmount:0.##} shield {bar.shieldBar.fillAmount:0.##} energy {bar.energyBar.fillAmount:0.##} "
             + (bar.gameObject.activeSelf ? $"{size.x}x{size.y}" : "hidden");
     }
 

@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    // The host's side, which Unity has no class for: a new scene and the frames.
+    // The host's side: a new scene and the frames.
     public static class Engine
     {
         internal static List<GameObject> roots = new List<GameObject>();
