@@ -32,7 +32,7 @@ namespace UnityEngine
             Input.down = new KeyCode[0];
             foreach (GameObject go in pending.OfType<GameObject>().Where(go => !go.destroyed).ToList())
             {
-                (go.up == null ? roots : go.up.kids).Remove(go);
+                go.siblings.Remove(go);
                 Kill(go);
             }
             pending.Clear();

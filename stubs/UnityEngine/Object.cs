@@ -76,6 +76,7 @@ namespace UnityEngine
             Engine.roots.Add(this);
         }
 
+        internal List<GameObject> siblings => up == null ? Engine.roots : up.kids;
         internal bool activeInHierarchy => activeSelf && !destroyed && (up == null || up.activeInHierarchy);
 
         public void SetActive(bool value)
@@ -145,9 +146,9 @@ namespace UnityEngine
             get => gameObject.up?.transform;
             set
             {
-                (gameObject.up == null ? Engine.roots : gameObject.up.kids).Remove(gameObject);
+                gameObject.siblings.Remove(gameObject);
                 gameObject.up = value?.gameObject;
-                (value == null ? Engine.roots : value.gameObject.kids).Add(gameObject);
+                gameObject.siblings.Add(gameObject);
                 Engine.Wake(gameObject);
             }
         }
