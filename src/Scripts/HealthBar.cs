@@ -59,9 +59,9 @@ public class HealthBar : MonoBehaviour
         }
     }
 
-    public void setHealthDisplay(float min, float max)
+    public void setHealthDisplay(float current, float max)
     {
-        setHealthDisplay(100f * min / max);
+        setHealthDisplay(100f * current / max);
     }
 
     public void setHealthDisplay(float percent)
@@ -70,9 +70,9 @@ public class HealthBar : MonoBehaviour
         setFillAmount(healthBar, percent);
     }
 
-    public void setShieldDisplay(float min, float max)
+    public void setShieldDisplay(float current, float max)
     {
-        setShieldDisplay(100f * min / max);
+        setShieldDisplay(100f * current / max);
     }
 
     public void setShieldDisplay(float percent)
@@ -81,9 +81,9 @@ public class HealthBar : MonoBehaviour
         setFillAmount(shieldBar, percent);
     }
 
-    public void setEnergyDisplay(float min, float max)
+    public void setEnergyDisplay(float current, float max)
     {
-        setEnergyDisplay(100f * min / max);
+        setEnergyDisplay(100f * current / max);
     }
 
     public void setEnergyDisplay(float percent)
